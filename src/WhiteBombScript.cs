@@ -1,0 +1,46 @@
+using UnityEngine;
+using System.Collections;
+
+public class WhiteBombScript : MonoBehaviour {
+
+	private PointEffector2D pe;
+	private Rigidbody2D rb;
+	private AudioSource bombSound;
+	// Use this for initialization
+	void Start () {
+		rb = gameObject.GetComponent<Rigidbody2D> ();
+		pe = gameObject.GetComponent<PointEffector2D> ();
+		bombSound = GetComponent<AudioSource> ();
+	}
+
+	/// <summary>
+	/// Pulls inward (-200) for 0.15 s, then pushes outward (500) for 0.15 s, then plays the sound
+	/// and destroys the bomb.
+	/// </summary>
+	IEnumerator Explode() {
+		pe.enabled = true;
+        rb.constraints = RigidbodyConstraints2D.FreezePosition;
+		pe.forceMagnitude = -200.0F;
+		yield return new WaitForSeconds (.15F);
+		pe.forceMagnitude = 500.0F;
+		yield return new WaitForSeconds (.15F);
+		GameObject audioObject = Instantiate<GameObject>(new GameObject());
+		AudioSource newA = audioObject.AddComponent<AudioSource>();
+		newA.clip = bombSound.clip;
+		newA.Play ();
+		Destroy (newA, 2);
+		Destroy (this.gameObject);
+		yield return null;
+	}
+
+	void OnCollisionEnter2D(Collision2D coll) {
+		if (coll.gameObject.tag != "Flying") {
+			// Each collision that is not with "Flying" starts another Explode coroutine.
+			StartCoroutine ("Explode");
+		}
+	}
+
+	void OnTriggerEnter2D(Collider2D coll)
+	{
+	}
+}
