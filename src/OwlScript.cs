@@ -16,6 +16,7 @@ public class OwlScript : MonoBehaviour {
     void Start()
     {
         // Removes the bomb placed in the scene at start.
+        bombPos = bomb.transform.position;
         Destroy(bomb);
     }
 
