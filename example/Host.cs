@@ -187,6 +187,8 @@ public static class Host
         return $"{scene}: score {score.scoreText.text}, cannon {Find("Cannon").transform.rotation.eulerAngles.z:F1}, " +
             $"piglet {piglet.transform.position} v {piglet.GetComponent<Rigidbody2D>().velocity} shot {piglet.shot} " +
             $"paused {piglet.paused}, camera {Find("MainCamera").transform.position}, time scale {Time.timeScale}, " +
-            $"pause menu {Open("PauseMenu")}, level end {Open("LevelEndMenu")} {score.potEndText.text} {score.scoreEndText.text}";
+            $"pause menu {Open("PauseMenu")}, level end {Open("LevelEndMenu")} {score.potEndText.text} {score.scoreEndText.text}, " +
+            string.Join(" ", Engine.objects.Where(o => o.name.StartsWith("Pot") || o.name.EndsWith("Bomb"))
+                .Select(o => o.name + o.transform.position));
     }
 }
