@@ -16,7 +16,7 @@ public class Object
 
     public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
-    /// <summary>Copies a GameObject with its components, their fields copied and nothing started.</summary>
+    // Copies a GameObject with its components, their fields copied and nothing started.
     public static Object Instantiate(Object original)
     {
         var source = (GameObject)original;
@@ -40,7 +40,7 @@ public class Object
         return copy;
     }
 
-    /// <summary>Gone at the end of this frame, or after that much game time.</summary>
+    // Gone at the end of this frame, or after that much game time.
     public static void Destroy(Object obj, float t = 0) => Engine.After(t, obj, () => {
         obj.destroyed = true;
         if (obj is Component c) c.gameObject.components.Remove(c);
@@ -54,7 +54,7 @@ public class GameObject : Object
     public bool activeSelf = true;
     internal List<Component> components = new();
 
-    /// <summary>Joins the loaded scene.</summary>
+    // Joins the loaded scene.
     public GameObject(string name = "GameObject")
     {
         this.name = name;
@@ -76,7 +76,7 @@ public class GameObject : Object
     public static GameObject[] FindGameObjectsWithTag(string t) =>
         Engine.objects.Where(o => o.activeSelf && o.tag == t).ToArray();
 
-    /// <summary>Calls the method of that name and arity on every script of the object, private ones too.</summary>
+    // Calls the method of that name and arity on every script of the object, private ones too.
     public void SendMessage(string method, params object[] args)
     {
         foreach (var m in components.OfType<MonoBehaviour>().ToList()) Engine.Call(m, method, args);
@@ -89,7 +89,7 @@ public class Component : Object
     public Transform transform => gameObject.transform;
     public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
-    /// <summary>The object itself, then its children.</summary>
+    // The object itself, then its children.
     public T GetComponentInChildren<T>() where T : Component => GetComponent<T>() ??
         Engine.objects.Where(o => o.transform.parent == transform)
             .Select(o => o.transform.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
@@ -108,7 +108,7 @@ public class MonoBehaviour : Behaviour
     public void StartCoroutine(string method) => Engine.Step(this, (IEnumerator)Engine.Call(this, method));
 }
 
-/// <summary>World position and rotation only.</summary>
+// World position and rotation only.
 public class Transform : Component
 {
     public Vector3 position;
@@ -137,7 +137,7 @@ public enum KeyCode { Escape }
 public enum TouchPhase { Began, Moved, Stationary, Ended }
 public struct Touch { public TouchPhase phase; }
 
-/// <summary>Set by the host: the pointer in screen pixels, the touches and the key pressed this frame.</summary>
+// Set by the host: the pointer in screen pixels, the touches and the key pressed this frame.
 public static class Input
 {
     public static Vector3 mousePosition;
@@ -158,7 +158,7 @@ public static class Application
     public static void Quit() => Engine.quit = true;
 }
 
-/// <summary>What the host needs: scenes in build order, prefabs, objects by name, and frames.</summary>
+// What the host needs: scenes in build order, prefabs, objects by name, and frames.
 public static class Engine
 {
     public static List<GameObject> objects = new();
@@ -178,13 +178,13 @@ public static class Engine
         return m.gone || f == null ? null : f.Invoke(m, BindingFlags.DoNotWrapExceptions, null, args, null);
     }
 
-    /// <summary>Runs a coroutine to its next yield: WaitForSeconds in game time, anything else next frame.</summary>
+    // Runs a coroutine to its next yield: WaitForSeconds in game time, anything else next frame.
     internal static void Step(MonoBehaviour m, IEnumerator e)
     {
         if (!m.gone && e.MoveNext()) After((e.Current as WaitForSeconds)?.seconds ?? 0, m, () => Step(m, e));
     }
 
-    /// <summary>One frame: bodies move, then Start, Update and OnGUI, then what has come due.</summary>
+    // One frame: bodies move, then Start, Update and OnGUI, then what has come due.
     public static void Frame(float seconds)
     {
         Time.deltaTime = seconds * Time.timeScale;

@@ -18,14 +18,14 @@ public struct Vector3
     public float x, y, z;
     public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
     public static Vector3 zero => new(0, 0);
-    public static float Magnitude(Vector3 v) => new N.Vector3(v.x, v.y, v.z).Length();
+    public static float Magnitude(Vector3 v) => MathF.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
     public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
-/// <summary>x, y, z, w; Euler turns about z, then x, then y, as System.Numerics' roll, pitch and yaw do.</summary>
+// x, y, z, w; Euler turns about z, then x, then y, as System.Numerics' roll, pitch and yaw do.
 public struct Quaternion
 {
     public float x, y, z, w;
@@ -34,10 +34,11 @@ public struct Quaternion
     N.Quaternion numeric => new(x, y, z, w);
     internal Quaternion normalized => Of(N.Quaternion.Normalize(numeric));
     public static Quaternion operator *(Quaternion a, Quaternion b) => Of(a.numeric * b.numeric);
+    const float radian = MathF.PI / 180;
     public static Quaternion Euler(float x, float y, float z) =>
-        Of(N.Quaternion.CreateFromYawPitchRoll(y * MathF.PI / 180, x * MathF.PI / 180, z * MathF.PI / 180));
+        Of(N.Quaternion.CreateFromYawPitchRoll(y * radian, x * radian, z * radian));
 
-    /// <summary>Turns (0, 0, 1) to dir, with up (0, 1, 0).</summary>
+    // Turns (0, 0, 1) to dir, with up (0, 1, 0).
     public static Quaternion LookRotation(Vector3 dir)
     {
         var f = N.Vector3.Normalize(new N.Vector3(dir.x, dir.y, dir.z));
@@ -47,13 +48,13 @@ public struct Quaternion
             new N.Matrix4x4(r.X, r.Y, r.Z, 0, u.X, u.Y, u.Z, 0, f.X, f.Y, f.Z, 0, 0, 0, 0, 1)));
     }
 
-    /// <summary>Each angle in [0, 360).</summary>
+    // Each angle in [0, 360).
     public Vector3 eulerAngles => new(
         Degrees(MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))),
         Degrees(MathF.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))),
         Degrees(MathF.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
 
-    static float Degrees(float radians) => (radians * 180 / MathF.PI % 360 + 360) % 360;
+    static float Degrees(float radians) => (radians / radian % 360 + 360) % 360;
 }
 
 [Flags]
@@ -66,14 +67,14 @@ public class Rigidbody2D : Component
     public bool isKinematic;
     public RigidbodyConstraints2D constraints;
 
-    /// <summary>One physics step of mass 1.</summary>
+    // One physics step of mass 1.
     public void AddForce(Vector2 force)
     {
         velocity.x += force.x * 0.02f;
         velocity.y += force.y * 0.02f;
     }
 
-    /// <summary>Gravity, then the move; a frozen axis neither moves nor keeps speed.</summary>
+    // Gravity, then the move; a frozen axis neither moves nor keeps speed.
     internal void Step(float dt)
     {
         velocity.y -= 9.81f * dt;
@@ -83,7 +84,7 @@ public class Rigidbody2D : Component
     }
 }
 
-/// <summary>Holds its values only: it pushes nothing.</summary>
+// Holds its values only: it pushes nothing.
 public class PointEffector2D : Behaviour
 {
     public float forceMagnitude;
@@ -101,7 +102,7 @@ public static class Screen
     public static int width = 800, height = 600;
 }
 
-/// <summary>Orthographic, half-height 5 units: 60 pixels a unit, (0, 0) at the bottom left.</summary>
+// Orthographic, half-height 5 units: 60 pixels a unit, (0, 0) at the bottom left.
 public class Camera : Behaviour
 {
     const float pixels = 60;
@@ -117,10 +118,10 @@ public class Camera : Behaviour
     }
 }
 
-/// <summary>A blank placeholder with a name.</summary>
+// A blank placeholder with a name.
 public class AudioClip : Object { }
 
-/// <summary>The speaker's stand-in writes one line naming the clip.</summary>
+// The speaker's stand-in writes one line naming the clip.
 public class AudioSource : Behaviour
 {
     public AudioClip clip;

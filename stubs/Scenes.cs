@@ -16,13 +16,14 @@ namespace UnityEngine.SceneManagement
 
         public static (string name, int buildIndex) GetActiveScene() => active;
 
-        /// <summary>Drops every object of the scene and builds the new one.</summary>
+        // Drops every object of the scene and builds the new one.
         public static void LoadScene(int index)
         {
+            var scene = Engine.scenes[index];
             foreach (var o in Engine.objects) o.destroyed = true;
             Engine.objects.Clear();
-            active = (Engine.scenes[index].name, index);
-            Engine.scenes[index].build();
+            active = (scene.name, index);
+            scene.build();
         }
 
         public static void LoadScene(string name) => LoadScene(Engine.scenes.FindIndex(s => s.name == name));
