@@ -116,7 +116,7 @@ public static class Host
 
     public static GameObject Find(string name) => Engine.Find(name) ?? throw new ArgumentException("unknown name: " + name);
 
-    /// <summary>Runs one command, then a frame (or the frames it asks for), and gives the status line.</summary>
+    // Runs one command, then a frame (or the frames it asks for), and gives the status line.
     public static string Run(string line)
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -165,7 +165,7 @@ public static class Host
 
     static int Frames(string seconds) => (int)Math.Round(float.Parse(seconds) * 60);
 
-    /// <summary>Holds a touch in that phase for that many frames; it ends on the frame after.</summary>
+    // Holds a touch in that phase for that many frames; it ends on the frame after.
     static void Touch(TouchPhase phase, int frames)
     {
         Input.touches = [new Touch { phase = phase }];
@@ -185,10 +185,10 @@ public static class Host
         var piglet = Find("Piglet").GetComponent<PigletScript>();
         var score = Find("ScoreManager").GetComponent<ScoreManager>();
         return $"{scene}: score {score.scoreText.text}, cannon {Find("Cannon").transform.rotation.eulerAngles.z:F1}, " +
-            $"piglet {piglet.transform.position} v {piglet.GetComponent<Rigidbody2D>().velocity} shot {piglet.shot} " +
-            $"paused {piglet.paused}, camera {Find("MainCamera").transform.position}, time scale {Time.timeScale}, " +
+            $"piglet {(Vector2)piglet.transform.position} v {piglet.GetComponent<Rigidbody2D>().velocity} shot {piglet.shot} " +
+            $"paused {piglet.paused}, camera {(Vector2)Find("MainCamera").transform.position}, time scale {Time.timeScale}, " +
             $"pause menu {Open("PauseMenu")}, level end {Open("LevelEndMenu")} {score.potEndText.text} {score.scoreEndText.text}, " +
             string.Join(" ", Engine.objects.Where(o => o.name.StartsWith("Pot") || o.name.EndsWith("Bomb"))
-                .Select(o => o.name + o.transform.position));
+                .Select(o => o.name + (Vector2)o.transform.position));
     }
 }
