@@ -1,2 +1,0 @@
-// The engine's state is static: one test at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
