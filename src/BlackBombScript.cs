@@ -22,20 +22,20 @@ public class BlackBombScript : MonoBehaviour {
 		pe.forceMagnitude = 100.0f;
 		// The sound plays from a separate object because this bomb is destroyed before the clip
 		// can finish.
-		GameObject audioObject = Instantiate<GameObject>(new GameObject());
+		GameObject audioObject = new GameObject();
 		AudioSource newAudio = audioObject.AddComponent<AudioSource>();
 		newAudio.clip = bombSound.clip;
 		newAudio.Play ();
 
 		Destroy (this.gameObject, 0.15F);
-		Destroy (newAudio, 2);
+		Destroy (audioObject, 2);
 	}
 
 	/// <summary>
 	/// Any collision except with objects tagged "Flying" sets the bomb off.
 	/// </summary>
 	void OnCollisionEnter2D(Collision2D coll) {
-		if (coll.gameObject.tag != "Flying") {
+		if (coll.gameObject.tag != "Flying" && !pe.enabled) {
 			Explode ();
 		}
 	}

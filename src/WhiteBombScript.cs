@@ -24,18 +24,17 @@ public class WhiteBombScript : MonoBehaviour {
 		yield return new WaitForSeconds (.15F);
 		pe.forceMagnitude = 500.0F;
 		yield return new WaitForSeconds (.15F);
-		GameObject audioObject = Instantiate<GameObject>(new GameObject());
+		GameObject audioObject = new GameObject();
 		AudioSource newA = audioObject.AddComponent<AudioSource>();
 		newA.clip = bombSound.clip;
 		newA.Play ();
-		Destroy (newA, 2);
+		Destroy (audioObject, 2);
 		Destroy (this.gameObject);
 		yield return null;
 	}
 
 	void OnCollisionEnter2D(Collision2D coll) {
-		if (coll.gameObject.tag != "Flying") {
-			// Each collision that is not with "Flying" starts another Explode coroutine.
+		if (coll.gameObject.tag != "Flying" && !pe.enabled) {
 			StartCoroutine ("Explode");
 		}
 	}
