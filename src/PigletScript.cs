@@ -40,6 +40,7 @@ public class PigletScript : MonoBehaviour {
     /// </summary>
     void Reset()
     {
+        CancelInvoke("Reset");
         cannon.Reset();
         shot = false;
         rb.isKinematic = true;

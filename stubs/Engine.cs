@@ -104,7 +104,8 @@ public class MonoBehaviour : Behaviour
 {
     internal bool started;
 
-    public void Invoke(string method, float time) => Engine.After(time, this, () => Engine.Call(this, method));
+    public void Invoke(string method, float time) => Engine.After(time, this, () => Engine.Call(this, method), method);
+    public void CancelInvoke(string method) => Engine.timers.RemoveAll(t => t.owner == this && t.name == method);
     public void StartCoroutine(string method) => Engine.Step(this, (IEnumerator)Engine.Call(this, method));
 }
 
@@ -165,11 +166,11 @@ public static class Engine
     public static List<(string name, Action build)> scenes = new();
     public static Dictionary<string, Object> prefabs = new();
     public static bool quit;
-    static List<(float time, Object owner, Action act)> timers = new();
+    internal static List<(float time, Object owner, Action act, string name)> timers = new();
 
     public static GameObject Find(string name) => objects.LastOrDefault(o => o.name == name);
 
-    internal static void After(float t, Object owner, Action act) => timers.Add((Time.time + t, owner, act));
+    internal static void After(float t, Object owner, Action act, string name = null) => timers.Add((Time.time + t, owner, act, name));
 
     internal static object Call(MonoBehaviour m, string method, params object[] args)
     {
