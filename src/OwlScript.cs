@@ -36,7 +36,7 @@ public class OwlScript : MonoBehaviour {
         bombType = (bombType + 1) % 3;
         if (bombType == 2)
         {
-            bomb = (GameObject)((GameObject)Instantiate(Resources.Load("WhiteBomb")));
+            bomb = (GameObject)Instantiate(Resources.Load("WhiteBomb"));
             bomb.transform.Translate(transform.position);
             bomb.transform.SetParent(transform);
 
@@ -45,7 +45,7 @@ public class OwlScript : MonoBehaviour {
         }
         else
         {
-            bomb = (GameObject)((GameObject)Instantiate(Resources.Load("BlackBomb")));
+            bomb = (GameObject)Instantiate(Resources.Load("BlackBomb"));
             bomb.transform.Translate(transform.position);
             bomb.transform.SetParent(transform);
             bomb.transform.position = bombPos;
