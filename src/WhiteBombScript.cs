@@ -25,9 +25,9 @@ public class WhiteBombScript : MonoBehaviour {
 		pe.forceMagnitude = 500.0F;
 		yield return new WaitForSeconds (.15F);
 		GameObject audioObject = new GameObject();
-		AudioSource newA = audioObject.AddComponent<AudioSource>();
-		newA.clip = bombSound.clip;
-		newA.Play ();
+		AudioSource newAudio = audioObject.AddComponent<AudioSource>();
+		newAudio.clip = bombSound.clip;
+		newAudio.Play ();
 		Destroy (audioObject, 2);
 		Destroy (this.gameObject);
 		yield return null;
