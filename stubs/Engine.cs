@@ -14,8 +14,6 @@ public class Object
     internal bool destroyed;
     internal bool gone => destroyed || this is Component c && c.gameObject.destroyed;
 
-    public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
     // Copies a GameObject with its components, their fields copied and nothing started.
     public static Object Instantiate(Object original)
     {
